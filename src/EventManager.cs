@@ -1,0 +1,42 @@
+using UnityEngine.Events;
+using System.Collections.Generic;
+
+/// <summary>
+/// Passes events by name between the scripts: StartListening adds a listener to a name, and
+/// TriggerEvent calls that name's listeners in the order they were added. A name nobody listens to
+/// does nothing. A listener whose object was destroyed, as a scene's objects are when another
+/// scene loads, is passed over.
+/// </summary>
+public class EventManager
+{
+    private static Dictionary<string, List<UnityAction>> event_dictionary = new Dictionary<string, List<UnityAction>>();
+
+    public static void StartListening(string eventName, UnityAction listener)
+    {
+        List<UnityAction> listeners;
+        if (!event_dictionary.TryGetValue(eventName, out listeners))
+        {
+            listeners = new List<UnityAction>();
+            event_dictionary.Add(eventName, listeners);
+        }
+        listeners.Add(listener);
+    }
+
+    public static void TriggerEvent(string eventName)
+    {
+        List<UnityAction> listeners;
+        if (event_dictionary.TryGetValue(eventName, out listeners))
+        {
+            // Listeners added while the event runs wait for the next one.
+            int count = listeners.Count;
+            for (int i = 0; i < count; i++)
+            {
+                UnityEngine.Object owner = listeners[i].Target as UnityEngine.Object;
+                if (owner is null || owner)
+                {
+                    listeners[i]();
+                }
+            }
+        }
+    }
+}
