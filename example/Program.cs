@@ -77,7 +77,8 @@ public static class MainScene
         return prefab;
     }
 
-    public static void Build()
+    /// <summary>What every scene holds: the main camera and the SoundController.</summary>
+    public static void BuildCameraAndSound()
     {
         GameObject camera = Make("Main Camera", Vector2.zero);
         camera.tag = "MainCamera";
@@ -89,6 +90,11 @@ public static class MainScene
         soundController.bgmSource = sound.AddComponent<AudioSource>();
         foreach (string clip in new[] { "touchSource", "touchBoxSource", "openBoxSource", "eatSource", "fishSource" })
             typeof(SoundController).GetField(clip).SetValue(soundController, Resources.Load(clip, typeof(AudioClip)));
+    }
+
+    public static void Build()
+    {
+        BuildCameraAndSound();
 
         Wire(Make("SceneLoader", Vector2.zero).AddComponent<SceneLoader>());
         hud = Make("UI", new Vector2(0, -6)).AddComponent<UIController>();

@@ -39,6 +39,7 @@ public class DressController : MonoBehaviour {
 		EventManager.StartListening("nextDress", nextDress);
 		EventManager.StartListening("prevDress", prevDress);
 		EventManager.StartListening("showHead", showHead);
+		EventManager.StartListening("showDress", showDress);
 		EventManager.StartListening("refreshDressList", refreshDressList);
 
 		EventManager.StartListening("completeShot", completeShot);

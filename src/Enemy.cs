@@ -38,6 +38,8 @@ public class Enemy : MonoBehaviour
         ani = GetComponent<Animator>();
 
         transform.position = new Vector2(init_x, init_y);
+        // FloatingTextController places the player's damage numbers over this enemy.
+        App.getInstance.enemy_transform = transform;
 
         // Attack range comes from a random template in App.enemys; hp is not copied.
         Enemy e = App.getInstance.enemys[Random.Range(0, App.getInstance.enemys.Count)];
