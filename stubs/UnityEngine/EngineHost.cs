@@ -138,6 +138,7 @@ namespace UnityEngine
             frame = 0;
             time = 0;
             Input.held = false;
+            Input.downFrame = Input.upFrame = -1;
             Input.touches = new Touch[0];
             SceneManager.active = new Scene("", -1);
             UnityPurchasing.paid = false;

@@ -24,6 +24,10 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o ? this == o : other is null && !this;
         public override int GetHashCode() => id;
 
+        /// <summary>The components of that type on the scene's active objects.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            EngineHost.objects.Where(o => o.Running).SelectMany(o => o.components.OfType<T>()).ToArray();
+
         internal Object Copy() => (Object)MemberwiseClone();
 
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)(original as GameObject).Clone();
