@@ -100,6 +100,7 @@ public static class MainScene
         hud = Make("UI", new Vector2(0, -6)).AddComponent<UIController>();
         hud.fishObj = Icon("Fish", 0);
         Wire(hud).expSlider.maxValue = 500;
+        hud.shotBtnObj.AddComponent<Image>();
 
         Make("RootFish", new Vector2(-8, 5));
         Make("RootFood1", new Vector2(-6, 5));
