@@ -133,7 +133,7 @@ public class CampTests : GameTest
     [Fact]
     public void ABalloonStaysHiddenWhileItsTimeIsAheadAndShowsOnceItIsOver()
     {
-        Balloon Balloon()
+        Balloon PlaceBalloon()
         {
             BuildCameraAndSound();
             GameObject o = Make("Balloon", foodBalloonSpot);
@@ -144,10 +144,10 @@ public class CampTests : GameTest
             Frame();
             return b;
         }
-        Balloon();
+        PlaceBalloon();
         Tap(foodBalloonSpot);
         Reload();
-        Balloon balloon = Balloon();
+        Balloon balloon = PlaceBalloon();
         EventManager.TriggerEvent("refreshTime");
         Assert.False(balloon.gameObject.activeSelf);
         balloon.end_dt = DateTime.Now;
@@ -155,7 +155,7 @@ public class CampTests : GameTest
         Assert.True(balloon.gameObject.activeSelf);
         app.my_balloon[0].end_dt = DateTime.Now;
         Reload();
-        Assert.True(Balloon().gameObject.activeSelf);
+        Assert.True(PlaceBalloon().gameObject.activeSelf);
     }
 
     [Fact]
