@@ -41,8 +41,7 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) =>
             new RaycastHit2D { collider = Colliders().LastOrDefault(c => c.bounds.Contains(origin)) };
 
-        static List<Collider2D> Colliders() => EngineHost.objects.Where(o => o.Running)
-            .SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).OrderBy(c => c.id).ToList();
+        static List<Collider2D> Colliders() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).OrderBy(c => c.id).ToList();
 
         /// <summary>Calls OnTriggerEnter2D on both objects' scripts when two colliders start to overlap.</summary>
         internal static void Step()

@@ -152,8 +152,7 @@ namespace UnityEngine
 
         internal static bool Runs(MonoBehaviour m) => m && m.enabled && m.gameObject.Running;
 
-        static List<MonoBehaviour> Behaviours() =>
-            objects.Where(o => o.Running).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         internal static void Awaken(MonoBehaviour m)
         {
