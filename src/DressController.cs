@@ -168,6 +168,7 @@ public class DressController : MonoBehaviour {
 			{
 				view_list[i].sprite = null;
 				DressItem dress_obj = view_list[i].GetComponent<DressItem>();
+				dress_obj.id = 0;
 				dress_obj.is_used = false;
 			}
 			start_no++;

@@ -113,6 +113,9 @@ public class DressTests : GameTest
         Tap(Animal().transform.position);
         Assert.Equal((0, 0, null, null), (app.my_cats[0]._head_id, app.my_cats[0]._dress_id, Animal().head.sprite, Animal().body.sprite));
         Assert.DoesNotContain(app.my_dress, d => d.is_used);
+        Tap(next);
+        Drag(Slot(0), Animal().transform.position);
+        Assert.Equal(0, app.my_cats[0]._dress_id);
     }
 
     [Fact]
