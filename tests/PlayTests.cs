@@ -304,6 +304,8 @@ public class FishingTests : GameTest
         cat.GetComponent<Animator>().SetInteger("Mosition", 30);
         Tap(startSpot);
         Run(1.1f);
+        Tap(startSpot);
+        Run(1.1f);
         Assert.Equal((new Vector2(0.06f, 0.68f), 50, true, false), ((Vector2)cat.transform.position,
             cat.GetComponent<Animator>().GetInteger("Mosition"), start.stopBtn.activeSelf, start.startImg.enabled));
         Assert.Equal(new Vector2(0.27f, 0.59f), (Vector2)Bite().transform.position);
