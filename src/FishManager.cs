@@ -25,6 +25,8 @@ public class FishManager : MonoBehaviour
 
     private void touchFish()
     {
+        // Still fishing while the catch comes in, unless stopFish clears it.
+        is_fishing = true;
         Invoke("resultFish", 1f);
     }
 
@@ -63,8 +65,11 @@ public class FishManager : MonoBehaviour
         EventManager.TriggerEvent("refreshFish");
         EventManager.TriggerEvent("saveData");
         
-        // Each catch schedules the next bite.
-        startFish();
+        // Each catch schedules the next bite, unless fishing was stopped meanwhile.
+        if (is_fishing)
+        {
+            startFish();
+        }
     }
 
     void makeFood()

@@ -315,11 +315,12 @@ public class FishingTests : GameTest
         Run(1.1f);
         Assert.InRange(app.fish + app.my_food1, 601, 609);
         Assert.Equal(5, app.now_exp);
-        Assert.NotNull(Bite());
+        Tap(Bite().transform.position);
         Tap(stopSpot);
         Run(1.1f);
         Assert.Equal((home, 2, false, true), ((Vector2)cat.transform.position, cat.GetComponent<Animator>().GetInteger("Mosition"),
             start.stopBtn.activeSelf, start.startImg.enabled));
+        Assert.Equal(10, app.now_exp);
         Assert.Null(Bite());
     }
 
