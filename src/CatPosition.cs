@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A saved placement pairing an animal id with its world position and animator state.
 /// </summary>
-public class CatPosition : MonoBehaviour {
+[System.Serializable]
+public class CatPosition {
 
 	public int cat_id;
 

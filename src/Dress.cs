@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 [Serializable] 
-public class Dress : MonoBehaviour {
+public class Dress {
 
     public int id;
     public int no;

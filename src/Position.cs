@@ -1,6 +1,7 @@
 using UnityEngine;
 
-public class Position : MonoBehaviour
+[System.Serializable]
+public class Position
 {
     public Vector2 position;
     public int motion;

@@ -100,6 +100,7 @@ public class CampTests : GameTest
         Assert.InRange(app.cat_position_date, DateTime.Now.AddMinutes(2.9), DateTime.Now.AddMinutes(3));
         Assert.Equal(Enumerable.Range(1, 20), app.cat_positions.Select(p => p.cat_id).OrderBy(id => id));
         Assert.Equal(20, app.cat_positions.Select(p => p.position).Distinct().Count());
+        Assert.DoesNotContain(app.cat_positions, p => p == null);
         foreach (CatPosition placed in app.cat_positions)
             AssertOnSpot(app.my_positions.Find(p => p.position.Equals(placed.position)), placed.motion);
         var saved = app.cat_positions.Select(p => (p.cat_id, p.position, p.motion)).ToList();
@@ -271,6 +272,7 @@ public class CampTests : GameTest
         Assert.Equal((200, 200, false, true, false), (app.my_food1, app.now_exp, quest.gameObject.activeSelf,
             quest.resultObj.activeSelf, popup.popupObj.activeSelf));
         Assert.Equal(new Vector2(7, 0), app.my_positions.Single().position);
+        Assert.DoesNotContain(app.my_positions, p => p == null);
         Assert.Single(FindObjectsOfType<Cloud>());
         Run(2.1f);
         Assert.Empty(FindObjectsOfType<Cloud>());

@@ -42,6 +42,7 @@ namespace UnityEngine
         internal static readonly List<Object> destroying = new List<Object>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static int frame;
+        internal static bool adding;
         internal static double time;
 
         /// <summary>A prefab: an object outside the scene that runs nothing and can be instantiated.</summary>

@@ -58,6 +58,9 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
+        /// <summary>As in Unity, a script made with new, not added to an object, equals null.</summary>
+        public MonoBehaviour() => destroyed = !EngineHost.adding;
+
         /// <summary>Runs the routine to its first yield at once; EngineHost resumes it.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -91,7 +94,9 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
+            EngineHost.adding = true;
             var c = (T)EngineHost.Create(typeof(T));
+            EngineHost.adding = false;
             c.gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour m) EngineHost.Awaken(m);
