@@ -50,7 +50,7 @@ public class UnityAd : MonoBehaviour {
     }
 
     void initUnityAd() {
-        Advertisement.Initialize(android_game_id);
+        Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? ios_game_id : android_game_id);
     }
 
     /// <summary>
@@ -104,12 +104,14 @@ public class UnityAd : MonoBehaviour {
     }
 
     /// <summary>
-    /// When no video has loaded, the request is dropped silently.
+    /// When no video has loaded, as after a failed load, a new one is requested for the next try.
     /// </summary>
     void playRewardBoxAd() {
         Debug.Log("- PLAY BOX AD");
         if (rewardBasedVideo.IsLoaded()) {                        
             rewardBasedVideo.Show();
+        } else {
+            RequestRewardBasedVideo();
         }
     }   
 

@@ -1,7 +1,7 @@
 // Stand-ins for Unity Ads (UnityEngine.Advertisements) and Google Mobile Ads (GoogleMobileAds.Api),
 // not ad services: no ad is fetched or shown. A placement is ready once initialised and a shown
 // video ends Finished; a rewarded video loads at once and rewards an amount of 1. A test may set
-// another result or amount.
+// another result or amount, or make the loads fail.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -58,6 +58,7 @@ namespace GoogleMobileAds.Api
 
         public static RewardBasedVideoAd Instance { get; internal set; } = new RewardBasedVideoAd();
         public static double rewardAmountForTest = 1;
+        public static bool loadFailsForTest;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -69,6 +70,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
+            if (loadFailsForTest)
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                return;
+            }
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }

@@ -264,6 +264,7 @@ public class AdTests : GameTest
     [Fact]
     public void ASkippedOrFailedVideoPaysNothingAndABoxRewardOfAnotherAmountGivesNoBox()
     {
+        GoogleMobileAds.Api.RewardBasedVideoAd.loadFailsForTest = true;
         Ads();
         foreach (ShowResult result in new[] { ShowResult.Skipped, ShowResult.Failed })
         {
@@ -273,6 +274,9 @@ public class AdTests : GameTest
         Assert.Equal((300, default(DateTime)), (app.fish, app.unityad_reward_last_date));
         GoogleMobileAds.Api.RewardBasedVideoAd.rewardAmountForTest = 2;
         Count box = Heard("addRewardBox");
+        GoogleMobileAds.Api.RewardBasedVideoAd.loadFailsForTest = false;
+        EventManager.TriggerEvent("playRewardBoxAd");
+        Assert.Equal(default(DateTime), app.admob_reward_last_date);
         EventManager.TriggerEvent("playRewardBoxAd");
         Assert.Equal(0, box.n);
         Assert.InRange(app.admob_reward_last_date, DateTime.Now.AddMinutes(9.9), DateTime.Now.AddMinutes(10));

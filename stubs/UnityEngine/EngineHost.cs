@@ -147,6 +147,7 @@ namespace UnityEngine
             Advertisement.resultForTest = ShowResult.Finished;
             RewardBasedVideoAd.Instance = new RewardBasedVideoAd();
             RewardBasedVideoAd.rewardAmountForTest = 1;
+            RewardBasedVideoAd.loadFailsForTest = false;
         }
 
         static bool Due(Routine r) => r.frame <= frame && r.at <= time + 1e-4;
