@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Passes events by name between the scripts: StartListening adds a listener to a name, and
 /// TriggerEvent calls that name's listeners in the order they were added. A name nobody listens to
 /// does nothing. A listener whose object was destroyed, as a scene's objects are when another
-/// scene loads, is passed over.
+/// scene loads, is passed over, and dropped when the name gets a new listener.
 /// </summary>
 public class EventManager
 {
@@ -19,6 +19,7 @@ public class EventManager
             listeners = new List<UnityAction>();
             event_dictionary.Add(eventName, listeners);
         }
+        listeners.RemoveAll(old => old.Target is UnityEngine.Object owner && !owner);
         listeners.Add(listener);
     }
 
@@ -27,14 +28,13 @@ public class EventManager
         List<UnityAction> listeners;
         if (event_dictionary.TryGetValue(eventName, out listeners))
         {
-            // Listeners added while the event runs wait for the next one.
-            int count = listeners.Count;
-            for (int i = 0; i < count; i++)
+            // Listeners added or dropped while the event runs count from the next one.
+            foreach (UnityAction listener in listeners.ToArray())
             {
-                UnityEngine.Object owner = listeners[i].Target as UnityEngine.Object;
+                UnityEngine.Object owner = listener.Target as UnityEngine.Object;
                 if (owner is null || owner)
                 {
-                    listeners[i]();
+                    listener();
                 }
             }
         }

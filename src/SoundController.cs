@@ -24,8 +24,12 @@ public class SoundController : MonoBehaviour
 			instance = this;
 		//If instance already exists:
 		else if (instance != null)
+		{
 			//Destroy this, this enforces our singleton pattern so there can only be one instance of SoundManager.
 			Destroy(gameObject);
+			//The one kept already listens for setup changes.
+			return;
+		}
 
 		//Set SoundManager to DontDestroyOnLoad so that it won't be destroyed when reloading our scene.
 		DontDestroyOnLoad(gameObject);

@@ -23,6 +23,10 @@ public abstract class GameTest
         EngineHost.SetScene("MainScene");
     }
 
+    /// <summary>How many listeners the event holds.</summary>
+    protected static int Listeners(string eventName) =>
+        ((Dictionary<string, List<UnityAction>>)typeof(EventManager).GetField("event_dictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[eventName].Count;
+
     protected class Count { public int n; }
 
     /// <summary>Counts the times the event is raised.</summary>

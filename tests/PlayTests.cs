@@ -316,6 +316,7 @@ public class FishingTests : GameTest
         Assert.InRange(app.fish + app.my_food1, 601, 609);
         Assert.Equal(5, app.now_exp);
         Tap(Bite().transform.position);
+        Assert.Equal(3, Listeners("stopFish"));
         Tap(stopSpot);
         Run(1.1f);
         Assert.Equal((home, 2, false, true), ((Vector2)cat.transform.position, cat.GetComponent<Animator>().GetInteger("Mosition"),
