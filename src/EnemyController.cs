@@ -28,6 +28,7 @@ public class EnemyController : MonoBehaviour
     private void Awake()
     {
         // Awake runs before any Enemy.Start, so the templates exist when an enemy picks one.
+        App.getInstance.enemys.Clear();
         App.getInstance.enemys.Add(new Enemy(500, "enemy1", 10, 20));
         App.getInstance.enemys.Add(new Enemy(500, "enemy2", 10, 20));
     }

@@ -51,7 +51,7 @@ using UnityEngine.SceneManagement;
                  Camera.main.fieldOfView += deltaMagnitudeDiff * perspectiveZoomSpeed;
  
                  // Clamp the field of view to make sure it's between 0 and 180.
-                 Camera.main.fieldOfView = Mathf.Clamp(GetComponent<Camera>().fieldOfView, 0.1f, 179.9f);
+                 Camera.main.fieldOfView = Mathf.Clamp(Camera.main.fieldOfView, 0.1f, 179.9f);
              }
          }
      }
