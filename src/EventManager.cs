@@ -19,7 +19,7 @@ public class EventManager
             listeners = new List<UnityAction>();
             event_dictionary.Add(eventName, listeners);
         }
-        listeners.RemoveAll(old => old.Target is UnityEngine.Object owner && !owner);
+        listeners.RemoveAll(isGone);
         listeners.Add(listener);
     }
 
@@ -31,12 +31,16 @@ public class EventManager
             // Listeners added or dropped while the event runs count from the next one.
             foreach (UnityAction listener in listeners.ToArray())
             {
-                UnityEngine.Object owner = listener.Target as UnityEngine.Object;
-                if (owner is null || owner)
+                if (!isGone(listener))
                 {
                     listener();
                 }
             }
         }
+    }
+
+    private static bool isGone(UnityAction listener)
+    {
+        return listener.Target is UnityEngine.Object owner && !owner;
     }
 }
