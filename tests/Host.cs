@@ -13,19 +13,20 @@ public abstract class GameTest
 {
     protected static App app => App.getInstance;
 
+    static readonly FieldInfo events = typeof(EventManager).GetField("event_dictionary", BindingFlags.NonPublic | BindingFlags.Static);
+
     protected GameTest()
     {
         EngineHost.Reset();
         typeof(App).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(EventManager).GetField("event_dictionary", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, new Dictionary<string, List<UnityAction>>());
+        events.SetValue(null, new Dictionary<string, List<UnityAction>>());
         EngineHost.buildScenes = MainScene.buildScenes;
         EngineHost.SetScene("MainScene");
     }
 
     /// <summary>How many listeners the event holds.</summary>
     protected static int Listeners(string eventName) =>
-        ((Dictionary<string, List<UnityAction>>)typeof(EventManager).GetField("event_dictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[eventName].Count;
+        ((Dictionary<string, List<UnityAction>>)events.GetValue(null))[eventName].Count;
 
     protected class Count { public int n; }
 
