@@ -144,12 +144,12 @@ public class Balloon : MonoBehaviour
 
     void makeHeart()
     {
-        GameObject eat_obj = (GameObject)Instantiate(heartObj);
+        GameObject eat_obj = Instantiate(heartObj);
         eat_obj.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
     void makeFish()
     {
-        GameObject eat_obj = (GameObject)Instantiate(fishObj);
+        GameObject eat_obj = Instantiate(fishObj);
         eat_obj.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
 }

@@ -60,7 +60,7 @@ public class BigFood : MonoBehaviour
     }
     void makeHeart()
     {
-        GameObject eat_obj = (GameObject)Instantiate(foodObj);
+        GameObject eat_obj = Instantiate(foodObj);
         eat_obj.transform.position = new Vector2(transform.position.x, transform.position.y);
 
         // Food is credited when the effect spawns, 0.1 s after the tap, which is one unit per call

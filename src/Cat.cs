@@ -476,7 +476,7 @@ public class Cat : MonoBehaviour
             
             if (damage > 0)
             {
-                GameObject damagePopup = Instantiate(damagePopupText) as GameObject;
+                GameObject damagePopup = Instantiate(damagePopupText);
                 Vector2 v = new Vector2(other.transform.position.x - 1, other.transform.position.y + 1);
                 damagePopup.transform.SetParent(canvas.transform, false);
                 damagePopup.transform.position = v;

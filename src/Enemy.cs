@@ -86,7 +86,7 @@ public class Enemy : MonoBehaviour
 
             if (dmg > 0)
             {
-                GameObject textTransform = Instantiate(damagePopupText) as GameObject;
+                GameObject textTransform = Instantiate(damagePopupText);
 
                 Vector2 addPosition;
                 Cat cat = other.GetComponent<Cat>();

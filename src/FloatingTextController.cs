@@ -25,7 +25,7 @@ public class FloatingTextController : MonoBehaviour
         // If no prefab is assigned, nothing is shown.
         if (popupText)
         {
-            GameObject textTransform = Instantiate(popupText) as GameObject;
+            GameObject textTransform = Instantiate(popupText);
 
             // Placed 1 unit left of and 1 unit above the enemy.
             Vector2 addPosition = new Vector2(App.getInstance.enemy_transform.position.x -1 , App.getInstance.enemy_transform.position.y +1 );

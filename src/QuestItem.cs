@@ -96,7 +96,7 @@ public class QuestItem : MonoBehaviour
                     App.getInstance.my_panda_positions.Add(new Position(new Vector2(position_x, position_y), motion));
                 }                
             }
-            GameObject item = Instantiate(cloudObj) as GameObject;
+            GameObject item = Instantiate(cloudObj);
             item.transform.position = new Vector2(transform.position.x, transform.position.y);
             
             showCheck();

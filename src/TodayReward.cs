@@ -84,12 +84,12 @@ public class TodayReward : MonoBehaviour
     }
 
 	private void makeFood(){
-		GameObject item = Instantiate(foodObj) as GameObject;
+		GameObject item = Instantiate(foodObj);
 		item.transform.position = new Vector2(transform.position.x, transform.position.y);
 	}
 
 	private void makeFish(){
-		GameObject item = Instantiate(fishObj) as GameObject;
+		GameObject item = Instantiate(fishObj);
 		item.transform.position = new Vector2(transform.position.x, transform.position.y);
 	}
 

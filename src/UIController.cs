@@ -168,7 +168,7 @@ public class UIController : MonoBehaviour
     /// motion.
     /// </summary>
     void makeFish() {
-            GameObject tObj =  (GameObject)Instantiate(fishObj);
+            GameObject tObj =  Instantiate(fishObj);
             tObj.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
 
