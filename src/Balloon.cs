@@ -119,8 +119,7 @@ public class Balloon : MonoBehaviour
         if (type == 0)
         {
 
-            int _fish = 3;
-            App.getInstance.fish += _fish;
+            App.getInstance.fish += 3;
             EventManager.TriggerEvent("refreshFish");
 
             Invoke("makeFish", 0.1f);
@@ -130,8 +129,7 @@ public class Balloon : MonoBehaviour
         else if (type == 1)
         {
 
-            int _food = 2;
-            App.getInstance.my_food1 += _food;
+            App.getInstance.my_food1 += 2;
             EventManager.TriggerEvent("refreshFood");
 
             Invoke("makeHeart", 0.1f);

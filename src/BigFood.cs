@@ -65,8 +65,7 @@ public class BigFood : MonoBehaviour
 
         // Food is credited when the effect spawns, 0.1 s after the tap, which is one unit per call
         // and two per tap.
-        int _food = 1;
-        App.getInstance.my_food1 += _food;
+        App.getInstance.my_food1 += 1;
         EventManager.TriggerEvent("refreshFood");
     }
 }

@@ -176,7 +176,6 @@ public class Cat : MonoBehaviour
                 //head
                 if(App.getInstance.my_cats[i]._head_id > 0)
                 {
-                    Dress d = App.getInstance.getMyDress(App.getInstance.my_cats[i]._head_id);
                     onDress(App.getInstance.getMyDress(App.getInstance.my_cats[i]._head_id));
                 }
 
@@ -195,7 +194,6 @@ public class Cat : MonoBehaviour
                 //head
                 if (App.getInstance.my_pandas[i]._head_id > 0)
                 {
-                    Dress d = App.getInstance.getMyDress(App.getInstance.my_pandas[i]._head_id);
                     onDress(App.getInstance.getMyDress(App.getInstance.my_pandas[i]._head_id));
                 }
 

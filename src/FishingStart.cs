@@ -83,7 +83,6 @@ public class FishingStart : MonoBehaviour
         startImg.enabled = false;
         // Assumes my_cats and my_cats_obj hold matching entries at the same index.
         int value = Random.Range(0, App.getInstance.my_cats.Count);
-        Cat c = App.getInstance.my_cats[value];
         GameObject obj = App.getInstance.my_cats_obj[value];
 
         Debug.Log("CAT:" + obj);

@@ -98,8 +98,6 @@ namespace UnityEngine
         }
     }
 
-    public struct AnimatorClipInfo { }
-
     public struct AnimatorStateInfo
     {
         /// <summary>No animator controller ships, so no state has a name.</summary>
@@ -112,7 +110,6 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) => integers[name] = value;
         public int GetInteger(string name) => integers.TryGetValue(name, out int v) ? v : 0;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
         internal override void Cloned() => integers = new Dictionary<string, int>(integers);
     }
