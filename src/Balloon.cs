@@ -142,12 +142,12 @@ public class Balloon : MonoBehaviour
 
     void makeHeart()
     {
-        GameObject eat_obj = Instantiate(heartObj);
-        eat_obj.transform.position = new Vector2(transform.position.x, transform.position.y);
+        GameObject item = Instantiate(heartObj);
+        item.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
     void makeFish()
     {
-        GameObject eat_obj = Instantiate(fishObj);
-        eat_obj.transform.position = new Vector2(transform.position.x, transform.position.y);
+        GameObject item = Instantiate(fishObj);
+        item.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
 }

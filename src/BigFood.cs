@@ -60,8 +60,8 @@ public class BigFood : MonoBehaviour
     }
     void makeHeart()
     {
-        GameObject eat_obj = Instantiate(foodObj);
-        eat_obj.transform.position = new Vector2(transform.position.x, transform.position.y);
+        GameObject item = Instantiate(foodObj);
+        item.transform.position = new Vector2(transform.position.x, transform.position.y);
 
         // Food is credited when the effect spawns, 0.1 s after the tap, which is one unit per call
         // and two per tap.

@@ -257,12 +257,12 @@ public class Cat : MonoBehaviour
     {
         ani.SetInteger("Mosition", 0);
         transform.position = (new Vector2(next_x, 0));
-        StartCoroutine(moveSceneMostion());
+        StartCoroutine(moveSceneMotion());
     }
 
-    IEnumerator moveSceneMostion()
+    IEnumerator moveSceneMotion()
     {
-        StopCoroutine(moveSceneMostion());
+        StopCoroutine(moveSceneMotion());
         yield return new WaitForSeconds(1f);
         ani.SetInteger("Mosition", 12);
     }

@@ -24,21 +24,21 @@ public class Eat : MonoBehaviour
         Cat cat = transform.parent.gameObject.GetComponent<Cat>();
 
         id = cat.id;
-        bool is_exits = false;
+        bool is_exist = false;
 
         // Reuses the stored cooldown for this cat id if one exists.
         for (int i = 0; i < App.getInstance.my_eats.Count; i++)
         {
             if(App.getInstance.my_eats[i].id == id)
             {
-                is_exits = true;
+                is_exist = true;
                 end_dt = App.getInstance.my_eats[i].end_dt;
             }
         }
 
         // First time this id is seen: register it with a cooldown that has already ended, so food
         // is available at once.
-        if(!is_exits)
+        if(!is_exist)
         {
             App.getInstance.my_eats.Add(this);
             end_dt = System.DateTime.Now;

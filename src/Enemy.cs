@@ -86,7 +86,7 @@ public class Enemy : MonoBehaviour
 
             if (dmg > 0)
             {
-                GameObject textTransform = Instantiate(damagePopupText);
+                GameObject damagePopup = Instantiate(damagePopupText);
 
                 Vector2 addPosition;
                 Cat cat = other.GetComponent<Cat>();
@@ -102,12 +102,12 @@ public class Enemy : MonoBehaviour
                     addPosition = new Vector2(other.transform.position.x +1 , other.transform.position.y + 1);
                 }
                 
-                textTransform.transform.SetParent(canvas.transform, false);
-                textTransform.transform.position = addPosition;
+                damagePopup.transform.SetParent(canvas.transform, false);
+                damagePopup.transform.position = addPosition;
 
-                Debug.Log("positon x:" + textTransform.transform.position.x);
+                Debug.Log("positon x:" + damagePopup.transform.position.x);
 
-                FloatingText _text = textTransform.GetComponent<FloatingText>();
+                FloatingText _text = damagePopup.GetComponent<FloatingText>();
                 _text.SetText(dmg.ToString());
 
                 // The "damage" event has no payload, so the amount is passed through

@@ -25,15 +25,15 @@ public class FloatingTextController : MonoBehaviour
         // If no prefab is assigned, nothing is shown.
         if (popupText)
         {
-            GameObject textTransform = Instantiate(popupText);
+            GameObject damagePopup = Instantiate(popupText);
 
             // Placed 1 unit left of and 1 unit above the enemy.
             Vector2 addPosition = new Vector2(App.getInstance.enemy_transform.position.x -1 , App.getInstance.enemy_transform.position.y +1 );
 
-            textTransform.transform.SetParent(canvas.transform, false);
-            textTransform.transform.position = addPosition;
+            damagePopup.transform.SetParent(canvas.transform, false);
+            damagePopup.transform.position = addPosition;
 
-            FloatingText _text = textTransform.GetComponent<FloatingText>();
+            FloatingText _text = damagePopup.GetComponent<FloatingText>();
             Debug.Log("_text:" + _text);
             _text.SetText(text);
         }

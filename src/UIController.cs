@@ -155,10 +155,10 @@ public class UIController : MonoBehaviour
     /// slightly from exact tenths.
     /// </summary>
     void makeRewardFish() {
-        float tk = 0.1f;
+        float delay = 0.1f;
         for (int i = 0; i < 10; i++) {
-            Invoke("makeFish", tk);
-            tk +=0.1f;            
+            Invoke("makeFish", delay);
+            delay +=0.1f;            
         }
     }
 
@@ -168,8 +168,8 @@ public class UIController : MonoBehaviour
     /// motion.
     /// </summary>
     void makeFish() {
-            GameObject tObj =  Instantiate(fishObj);
-            tObj.transform.position = new Vector2(transform.position.x, transform.position.y);
+            GameObject item =  Instantiate(fishObj);
+            item.transform.position = new Vector2(transform.position.x, transform.position.y);
     }
 
     void hideRewardFishPopup() {
@@ -389,41 +389,41 @@ public class UIController : MonoBehaviour
     }
     
     /// <summary>
-    /// Needs a box in my_boxs whose id equals select_box_id; otherwise bxBt stays null and the next
+    /// Needs a box in my_boxs whose id equals select_box_id; otherwise box stays null and the next
     /// line throws.
     /// </summary>
     void refreshTimeUI() {        
-        BoxTimer bxBt = null;
+        BoxTimer box = null;
         for (int i = 0; i < App.getInstance.my_boxs.Count; i++) {
             if (App.getInstance.my_boxs[i].id == App.getInstance.select_box_id) {
-                bxBt = App.getInstance.my_boxs[i];
+                box = App.getInstance.my_boxs[i];
                 break;
             }
         }        
         // Only the Hours and Minutes parts are used. Days and seconds are dropped, so 1 day 2 h 5
         // min 40 s shows as "02 : 05".
-        TimeSpan span = bxBt.end_date - DateTime.Now;                
-        Debug.Log("id:" + bxBt.id + " end_time" +  bxBt.end_date.ToString("yyyy/MM/dd HH:mm:ss"));
-        bxBt.cal_hours = span.Hours + "";
-        bxBt.cal_min = span.Minutes + "";
+        TimeSpan span = box.end_date - DateTime.Now;                
+        Debug.Log("id:" + box.id + " end_time" +  box.end_date.ToString("yyyy/MM/dd HH:mm:ss"));
+        box.cal_hours = span.Hours + "";
+        box.cal_min = span.Minutes + "";
 
 
 
         // Covers less than a minute left and an end date already past. In both cases all parts are
         // zero or negative, and the display shows zeros.
         if ( span.Hours <= 0 && span.Minutes < 1) {            
-            bxBt.cal_hours = 0 + "";
-            bxBt.cal_min = 0 + "";
+            box.cal_hours = 0 + "";
+            box.cal_min = 0 + "";
         }
 
 
         // Pads to two digits, e.g. "5" becomes "05".
-        if (bxBt.cal_hours.Length == 1) {
-            bxBt.cal_hours = "0" + bxBt.cal_hours;
+        if (box.cal_hours.Length == 1) {
+            box.cal_hours = "0" + box.cal_hours;
         }
 
-        if (bxBt.cal_min.Length == 1) {
-            bxBt.cal_min = "0" + bxBt.cal_min;
+        if (box.cal_min.Length == 1) {
+            box.cal_min = "0" + box.cal_min;
         }
 
         // Skipping costs one fish per whole remaining minute, e.g. 1 h 5 min gives 65. An expired
@@ -438,8 +438,8 @@ public class UIController : MonoBehaviour
             boxFishOpenObj.SetActive(true);
             boxFishUseObj.SetActive(false);
         }
-        Debug.Log("id:" + bxBt.id + " TimeText:" + bxBt.cal_hours + ":" + bxBt.cal_min);
-        timeText.text = bxBt.cal_hours + " : " + bxBt.cal_min;        
+        Debug.Log("id:" + box.id + " TimeText:" + box.cal_hours + ":" + box.cal_min);
+        timeText.text = box.cal_hours + " : " + box.cal_min;        
     }
 
     void nonBGClick() {
